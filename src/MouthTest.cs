@@ -24,7 +24,20 @@ public class MouthTest : MonoBehaviour
 
     private void Update()
     {
-
+        if (currentLetter < textArr.Length)
+        {
+            if (Time.time >= delayStamp)
+            {
+                sR.sprite = sprites.GetSprite(textArr[currentLetter], emotion);
+                currentLetter++;
+                // The last letter is held for endDelay before the mouth rests.
+                delayStamp = Time.time + (currentLetter < textArr.Length ? delay : endDelay);
+            }
+        }
+        else if (Time.time >= delayStamp)
+        {
+            sR.sprite = sprites.restShape;
+        }
     }
 
     public void StartDialogue()

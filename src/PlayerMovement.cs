@@ -138,6 +138,11 @@ public class PlayerMovement : MonoBehaviour
         {
             rb.useGravity = true;
         }
+
+        if (Input.GetButtonDown("Fire2") && Time.time > sonarStamp)
+        {
+            Sonar();
+        }
     }
 
     void FixedUpdate()
@@ -227,6 +232,17 @@ public class PlayerMovement : MonoBehaviour
                 engineSource.volume = 0;
                 rb.linearDamping = 0f;
                 rb.angularDamping = 0.05f;
+
+                // Stranded out of the water for waterTime seconds: R puts the sub back.
+                if (Time.time > waterStamp)
+                {
+                    respawnText.SetActive(true);
+                    if (Input.GetKey(KeyCode.R))
+                    {
+                        transform.position = respawnPoint.position;
+                        rb.linearVelocity = Vector3.zero;
+                    }
+                }
             }
 
 

@@ -145,12 +145,13 @@ namespace UnityEngine
         static void Contacts()
         {
             var colliders = Engine.Active<Collider>();
+            var bodies = colliders.ToDictionary(c => c, c => c.attachedRigidbody);
             var touching = new HashSet<(Collider, Collider)>();
             foreach (var a in colliders)
             {
                 foreach (var b in colliders)
                 {
-                    var (bodyA, bodyB) = (a.attachedRigidbody, b.attachedRigidbody);
+                    var (bodyA, bodyB) = (bodies[a], bodies[b]);
                     if (a == b || a.destroyed || b.destroyed || bodyA is null && bodyB is null || bodyA == bodyB || !Touch(a, b))
                         continue;
                     touching.Add((a, b));

@@ -1,5 +1,6 @@
 using UnityEngine;
 
+[ExecuteInEditMode]
 public class Drawline : MonoBehaviour
 {
     public LineRenderer LineRenderer;
@@ -8,7 +9,6 @@ public class Drawline : MonoBehaviour
  
     public float width = 0.3f;
  
-    [ExecuteInEditMode]
     void Update()
     {
         LineRenderer.startColor = Color.red;

@@ -87,13 +87,13 @@ public class Grabber : MonoBehaviour
     {
         Rigidbody tmprb = other.transform.GetComponent<Rigidbody>();
         // Any rigidbody is a candidate, but only while nothing is held. With several inside, the
-        // last one reported wins.
+        // last one reported wins; a collider without a body leaves the candidate as it is.
         if(tmprb != null && currentObj == null)
         {
             onLight.SetActive(true);
             tmpRb = tmprb;
         }
-        else
+        else if (currentObj != null)
         {
             tmpRb = null;
         }

@@ -56,9 +56,10 @@ public class UXO : MonoBehaviour
         GameObject boom = Instantiate(exPrefab, transform.position, Quaternion.identity);
         // A 100 kg charge keeps the prefab's scale, and 200 kg doubles it.
         boom.transform.localScale = boom.transform.localScale * Mathf.Clamp(tntKg / 100, 0, 100);
-        // Pitch is 100/tntKg: 1 at 100 kg, 0.5 at 200 kg, capped at 1.5. With 0 kg the result is
-        // infinite and clamps to 1.5.
-        boom.transform.GetComponent<AudioSource>().pitch = Mathf.Clamp(1 / (tntKg / 100), 0, 1.5f) + Random.Range(-0.1f, 0.1f);
+        // Pitch is 100/tntKg: 1 at 100 kg, 0.5 at 200 kg, held between 0.2 and 1.5 so the random
+        // offset never stops it or turns it back. With 0 kg the result is infinite and clamps to
+        // 1.5.
+        boom.transform.GetComponent<AudioSource>().pitch = Mathf.Clamp(1 / (tntKg / 100), 0.2f, 1.5f) + Random.Range(-0.1f, 0.1f);
 
         Vector3 boomPos = transform.position;
         float boomRadius = Mathf.Clamp(tntKg, 0, 300);
@@ -76,9 +77,9 @@ public class UXO : MonoBehaviour
                 Health hp = rb.GetComponent<Health>();
                 if(hp != null)
                 {
-                    // Damage falls linearly from the centre. With 100 kg at 25 m it is 30 × 0.75 =
-                    // 22.5.
-                    hp.Damage((damage) * ((boomRadius - Vector3.Distance(transform.position, hp.transform.position)) / boomRadius));
+                    // Damage falls linearly from the centre to none at the radius. With 100 kg at
+                    // 25 m it is 30 × 0.75 = 22.5.
+                    hp.Damage((damage) * Mathf.Clamp((boomRadius - Vector3.Distance(transform.position, hp.transform.position)) / boomRadius, 0, 1));
                 }
 
                 rb.AddExplosionForce(boomForce, boomPos, boomRadius, 3);

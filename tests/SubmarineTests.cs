@@ -141,6 +141,9 @@ public class SubmarineTests : SceneTest
     {
         var mine = Scene.mines[0].GetComponent<Rigidbody>();
         Scene.player.transform.position = new Vector3(0, -20, 3);
+        // A rock without a body in the grabber's reach, heard after the mine, leaves the mine the
+        // candidate.
+        new GameObject("Rock").AddComponent<BoxCollider>().transform.position = Scene.grabber.transform.position;
         Run(1, "Fire1");
         var joint = Scene.player.GetComponent<FixedJoint>();
         Assert.Same(mine, joint.connectedBody);

@@ -10,17 +10,10 @@ public class DialogueController : MonoBehaviour
     public Objective currentObj;
     public Text paragraphText;
 
-    bool isTalking;
     int paragraphIndex;
 
     public void DisplayNextParagraph(DialogueText dialogueText)
     {
-        if (!isTalking)
-        {
-            isTalking = true;
-            paragraphIndex = 0;
-        }
-
         if (paragraphIndex < dialogueText.paragraphs.Length)
         {
             paragraphText.gameObject.SetActive(true);
@@ -35,7 +28,7 @@ public class DialogueController : MonoBehaviour
 
     void EndDialogue()
     {
-        isTalking = false;
+        paragraphIndex = 0;
         paragraphText.gameObject.SetActive(false);
         if (currentObj != null)
         {

@@ -69,9 +69,9 @@ public class PlayerMovement : MonoBehaviour
         if(target != null)
         {
             //heading
-            Vector2 playerVector = (Vector2)new Vector3(transform.forward.x, transform.forward.z);
+            Vector2 playerVector = new Vector2(transform.forward.x, transform.forward.z);
             Vector3 vectorToTarget = target.position - transform.position;
-            Vector2 waypointVector = (Vector2)new Vector3(vectorToTarget.x, vectorToTarget.z);
+            Vector2 waypointVector = new Vector2(vectorToTarget.x, vectorToTarget.z);
 
             // Signed angle from the nose to the target on the horizontal plane, within -180..180.
             ui.GaugeCompass.inputValue = Vector2.SignedAngle(playerVector, waypointVector);

@@ -8,7 +8,7 @@ namespace UnityEngine
     {
         public float x, y, z;
 
-        public Vector3(float x, float y, float z = 0)
+        public Vector3(float x, float y, float z)
         {
             (this.x, this.y, this.z) = (x, y, z);
         }
@@ -38,7 +38,10 @@ namespace UnityEngine
     {
         public float x, y;
 
-        public static implicit operator Vector2(Vector3 v) => new Vector2 { x = v.x, y = v.y };
+        public Vector2(float x, float y)
+        {
+            (this.x, this.y) = (x, y);
+        }
 
         public static float SignedAngle(Vector2 from, Vector2 to) => MathF.Atan2(from.x * to.y - from.y * to.x, from.x * to.x + from.y * to.y) * Mathf.Rad2Deg;
     }

@@ -14,7 +14,7 @@ public class Grabber : MonoBehaviour
 
     public Rigidbody prb; //parent rigidbody
 
-    private Rigidbody tmpRb; //rigidbody of obj in range
+    private Rigidbody bodyInRange; //rigidbody of obj in range
 
     private bool picktick;
     // Start is called before the first frame update
@@ -55,7 +55,7 @@ public class Grabber : MonoBehaviour
             // A pickup needs empty hands and a candidate reported by OnTriggerStay.
             if (Input.GetButtonDown("Fire1"))
             {
-                if(tmpRb != null)
+                if(bodyInRange != null)
                 {
                     PickUp();
                     picktick = true;
@@ -85,27 +85,26 @@ public class Grabber : MonoBehaviour
 
     private void OnTriggerStay(Collider other)
     {
-        Rigidbody tmprb = other.transform.GetComponent<Rigidbody>();
+        Rigidbody otherRb = other.transform.GetComponent<Rigidbody>();
         // Any rigidbody is a candidate, but only while nothing is held. With several inside, the
         // last one reported wins; a collider without a body leaves the candidate as it is.
-        if(tmprb != null && currentObj == null)
+        if(otherRb != null && currentObj == null)
         {
             onLight.SetActive(true);
-            tmpRb = tmprb;
+            bodyInRange = otherRb;
         }
         else if (currentObj != null)
         {
-            tmpRb = null;
+            bodyInRange = null;
         }
     }
 
     void PickUp()
     {
         Debug.Log("YO WE GOT IT");
-        Rigidbody bodyToGrab = tmpRb;
         // The joint sits on the parent body, so the submarine and the object move as one.
         currentJoint = prb.gameObject.AddComponent<FixedJoint>();
-        currentJoint.connectedBody = bodyToGrab;
+        currentJoint.connectedBody = bodyInRange;
         currentJoint.connectedMassScale = 10;
         currentJoint.massScale = 0.01f;
         // Above 300000 force or torque the joint breaks, and the next Update treats that as a
@@ -113,9 +112,9 @@ public class Grabber : MonoBehaviour
         currentJoint.breakForce = 300000;
         currentJoint.breakTorque = 300000;
         useLight.SetActive(true);
-        currentObj = bodyToGrab;
+        currentObj = bodyInRange;
         onLight.SetActive(false);
-        tmpRb = null;
+        bodyInRange = null;
     }
 
     private void OnTriggerExit(Collider other)
@@ -123,6 +122,6 @@ public class Grabber : MonoBehaviour
         // Any collider leaving clears the candidate. A body still inside is restored on its next
         // OnTriggerStay.
         onLight.SetActive(false);
-        tmpRb = null;
+        bodyInRange = null;
     }
 }

@@ -71,10 +71,10 @@ public class UXO : MonoBehaviour
 
         foreach (Collider thing in colliders)
         {
-            Rigidbody rb = thing.GetComponent<Rigidbody>();
-            if (rb != null)
+            Rigidbody otherRb = thing.GetComponent<Rigidbody>();
+            if (otherRb != null)
             {
-                Health hp = rb.GetComponent<Health>();
+                Health hp = otherRb.GetComponent<Health>();
                 if(hp != null)
                 {
                     // Damage falls linearly from the centre to none at the radius. With 100 kg at
@@ -82,7 +82,7 @@ public class UXO : MonoBehaviour
                     hp.Damage((damage) * Mathf.Clamp((boomRadius - Vector3.Distance(transform.position, hp.transform.position)) / boomRadius, 0, 1));
                 }
 
-                rb.AddExplosionForce(boomForce, boomPos, boomRadius, 3);
+                otherRb.AddExplosionForce(boomForce, boomPos, boomRadius, 3);
             }
         }
         // The UXO is removed once every nearby body has been hit.

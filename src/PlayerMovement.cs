@@ -252,16 +252,16 @@ public class PlayerMovement : MonoBehaviour
             tmpRot.eulerAngles = new Vector3(tmpRot.eulerAngles.x, tmpRot.eulerAngles.y, 0);
             transform.rotation = tmpRot;
 
-            Quaternion rotationClamprb = transform.rotation;
+            Quaternion clampedRotation = transform.rotation;
 
             // Euler x reads 0..360. Values in 30..180 clamp to 30 and values in 180..330 clamp to
             // 330, which keeps pitch within ±30°.
-            if (rotationClamprb.eulerAngles.x > 30 && rotationClamprb.eulerAngles.x < 180)
-                rotationClamprb.eulerAngles = new Vector3(30, rotationClamprb.eulerAngles.y, rotationClamprb.eulerAngles.z);
-            else if (rotationClamprb.eulerAngles.x < 330 && rotationClamprb.eulerAngles.x > 180)
-                rotationClamprb.eulerAngles = new Vector3(330, rotationClamprb.eulerAngles.y, rotationClamprb.eulerAngles.z);
+            if (clampedRotation.eulerAngles.x > 30 && clampedRotation.eulerAngles.x < 180)
+                clampedRotation.eulerAngles = new Vector3(30, clampedRotation.eulerAngles.y, clampedRotation.eulerAngles.z);
+            else if (clampedRotation.eulerAngles.x < 330 && clampedRotation.eulerAngles.x > 180)
+                clampedRotation.eulerAngles = new Vector3(330, clampedRotation.eulerAngles.y, clampedRotation.eulerAngles.z);
 
-            transform.rotation = rotationClamprb;
+            transform.rotation = clampedRotation;
 
 
             Cursor.lockState = CursorLockMode.Locked;

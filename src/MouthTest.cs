@@ -8,7 +8,7 @@ public class MouthTest : MonoBehaviour
     public string text;
     public MouthSprites sprites;
     public DialogueController dialogueController;
-    SpriteRenderer sR;
+    SpriteRenderer spriteRenderer;
     public int currentLetter;
     public char[] textArr;
 
@@ -19,7 +19,7 @@ public class MouthTest : MonoBehaviour
     private void Start()
     {
         textArr = text.ToLower().ToCharArray();
-        sR = GetComponent<SpriteRenderer>();
+        spriteRenderer = GetComponent<SpriteRenderer>();
     }
 
     private void Update()
@@ -28,7 +28,7 @@ public class MouthTest : MonoBehaviour
         {
             if (Time.time >= delayStamp)
             {
-                sR.sprite = sprites.GetSprite(textArr[currentLetter], emotion);
+                spriteRenderer.sprite = sprites.GetSprite(textArr[currentLetter], emotion);
                 currentLetter++;
                 // The last letter is held for endDelay before the mouth rests.
                 delayStamp = Time.time + (currentLetter < textArr.Length ? delay : endDelay);
@@ -36,7 +36,7 @@ public class MouthTest : MonoBehaviour
         }
         else if (Time.time >= delayStamp)
         {
-            sR.sprite = sprites.restShape;
+            spriteRenderer.sprite = sprites.restShape;
         }
     }
 

@@ -36,12 +36,12 @@ public class Grabber : MonoBehaviour
         }
         if(currentObj != null)
         {
-            UXO tmpuxo = currentObj.GetComponent<UXO>();
-            if(tmpuxo != null)
+            UXO tmpUxo = currentObj.GetComponent<UXO>();
+            if(tmpUxo != null)
             {
                 // Once the recovery ship has marked the object, the joint is released so the ship
                 // can take over.
-                if (tmpuxo.recovered)
+                if (tmpUxo.recovered)
                 {
                     Destroy(currentJoint);
                     currentObj = null;

@@ -67,8 +67,8 @@ public class Recovery : MonoBehaviour
             // trigger.
             if (tmpUxo.recovered == false)
             {
-                Rigidbody otherrb = other.transform.GetComponent<Rigidbody>();
-                if (otherrb != null)
+                Rigidbody otherRb = other.transform.GetComponent<Rigidbody>();
+                if (otherRb != null)
                 {
                     if (currentObj != null)
                     {
@@ -85,7 +85,7 @@ public class Recovery : MonoBehaviour
 
                     recoveredUXO.Add(tmpUxo);
 
-                    otherrb.isKinematic = true;
+                    otherRb.isKinematic = true;
                 }
             }
             

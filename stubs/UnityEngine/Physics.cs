@@ -152,7 +152,7 @@ namespace UnityEngine
                 foreach (var b in colliders)
                 {
                     var (bodyA, bodyB) = (bodies[a], bodies[b]);
-                    if (a == b || a.destroyed || b.destroyed || bodyA is null && bodyB is null || bodyA == bodyB || !Touch(a, b))
+                    if (a == b || a.destroyed || b.destroyed || bodyA == bodyB || !Touch(a, b))
                         continue;
                     touching.Add((a, b));
                     bool first = !contacts.Contains((a, b));
